@@ -1,0 +1,29 @@
+using System;
+using Games.TR.Core.Pathfinders.Helpers;
+
+namespace Games.TR.Core.Pathfinders.GridBased.PathFinders.AStar
+{
+    public class AStarPathfinder : BaseGraphSearchPathfinder<AStarNode, AStarMap>
+    {
+        public AStarPathfinder(int width, int height) : base(width, height) { }
+
+        /// <summary>
+        /// The new cost is the current cost plus the step to the neighbour. An unseen neighbour is
+        /// opened with estimate = cost + heuristic. A known neighbour is updated only when strictly
+        /// cheaper, so among equal-cost routes the first origin stays.
+        /// </summary>
+        protected override void OnPerformAlgorithm(AStarNode currentNode, AStarNode neighborNode, Point2D neighborPoint, Point2D endPoint, Func<int, int, bool> stopFunction)
+        {
+            var newScore = currentNode.Score + NeighborDistance(currentNode.Point, neighborPoint);
+
+            if (neighborNode == null)
+            {
+                Map.OpenNode(neighborPoint, currentNode, newScore, newScore + HeuristicHelper.FastEuclideanDistance(neighborPoint, endPoint));
+            }
+            else if (newScore < neighborNode.Score)
+            {
+                neighborNode.Update(newScore, newScore + HeuristicHelper.FastEuclideanDistance(neighborPoint, endPoint), currentNode);
+            }
+        }
+    }
+}
