@@ -1,4 +1,3 @@
-using UnityEngine;
 using App.Data;
 using App.Data.Static;
 using App;

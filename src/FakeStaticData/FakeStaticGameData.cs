@@ -1,4 +1,3 @@
-using UnityEngine;
 
 using Games.TR;
 using Games.TR.Data.Static.Entities;

@@ -3,7 +3,6 @@ using System.Xml.Serialization;
 using ProtoBuf;
 using Framework.GameCore.Data;
 using Framework.Photon;
-using Framework.Photon.Utils;
 
 namespace Games.TR.Data
 {

@@ -3,13 +3,8 @@ using System.Xml.Serialization;
 using ProtoBuf;
 using Framework.GameCore;
 using Framework.GameCore.Data;
-using Framework.GameCore.Logic;
-using Framework.GameCore.Utils;
 using Framework.Photon;
-using Framework.Photon.Utils;
 using Games.TR.Data.Entities;
-using Games.TR.Logic;
-using Games.TR.Utils;
 
 namespace Games.TR.Data
 {

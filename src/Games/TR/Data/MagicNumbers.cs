@@ -1,10 +1,6 @@
 using System;
-using UnityEngine;
 using System.Collections.Generic;
-using Games.TR.Commands.Game;
 using Framework.GameCore.Data;
-using Framework.GameCore.Logic;
-using Framework.GameCore.Utils;
 using Framework.GameCore;
 using Framework.Photon;
 using Type = System.Type;

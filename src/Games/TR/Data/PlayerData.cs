@@ -2,15 +2,10 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using ProtoBuf;
 using Framework.GameCore.Data;
-using Framework.GameCore.Logic;
-using Framework.GameCore.Utils;
 using Framework.Photon;
-using Framework.Photon.Utils;
 using Games.TR.Data.Actions;
 using Games.TR.Data.Entities;
 using Games.TR.Data.Events;
-using Games.TR.Logic;
-using Games.TR.Utils;
 
 namespace Games.TR.Data
 {

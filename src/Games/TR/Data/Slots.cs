@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Framework.Common.Serialization;
 using Framework.GameCore.Data;
 using Games.TR.Data.Static;
 using ProtoBuf;

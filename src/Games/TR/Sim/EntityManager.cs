@@ -4,6 +4,7 @@ using System.Linq;
 using Framework.Common;
 using Framework.GameCore.Data;
 using Games.TR.Core;
+using Games.TR.Data;
 using Games.TR.Sim.Actions;
 using Games.TR.Sim.Entities;
 

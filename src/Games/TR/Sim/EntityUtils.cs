@@ -12,8 +12,8 @@
 
          public static int GetDistance(Entity fromEntity, Entity toEntity)
          {
-             var fromBody = fromEntity.GetComponent<BodyComponent>(ComponentType.Body);
-             var toBody = toEntity.GetComponent<BodyComponent>(ComponentType.Body);
+             var fromBody = fromEntity.GetComponent<BodyComponent>(EntityComponentType.BodyComponent);
+             var toBody = toEntity.GetComponent<BodyComponent>(EntityComponentType.BodyComponent);
 
              if (fromBody == null || toBody == null)
              {
@@ -42,7 +42,7 @@
 
          public static int GetDistance(Entity fromEntity, CellPoint toPoint)
          {
-             var fromBody = fromEntity.GetComponent<BodyComponent>(ComponentType.Body);
+             var fromBody = fromEntity.GetComponent<BodyComponent>(EntityComponentType.BodyComponent);
 
              if (fromBody is UnitBodyComponent)
              {

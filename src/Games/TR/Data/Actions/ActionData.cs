@@ -2,10 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Framework.Common.Tasks;
 using Framework.GameCore.Data;
-using Games.TR.Core.Common.Nets;
-using Games.TR.Core.Data;
-using Games.TR.Core.Data.Entities;
-using Games.TR.Core.Helpers;
 using Games.TR.Data.Entities;
 using ProtoBuf;
 

@@ -1,5 +1,4 @@
 using ProtoBuf;
-using Framework.GameCore.Commands;
 using Framework.GameCore.Data;
 using Framework.Photon;
 

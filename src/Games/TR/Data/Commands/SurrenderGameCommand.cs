@@ -1,5 +1,4 @@
 using ProtoBuf;
-using Games.TR.Commands.Game;
 using Framework.Photon;
 
 namespace Games.TR.Data.Commands

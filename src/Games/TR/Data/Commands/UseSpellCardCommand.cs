@@ -1,5 +1,4 @@
 using ProtoBuf;
-using Games.TR.Commands.Game;
 using Games.TR.Data.Entities;
 using Framework.GameCore.Data;
 using Framework.Photon;

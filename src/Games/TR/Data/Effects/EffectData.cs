@@ -1,9 +1,6 @@
 using System;
 using ProtoBuf;
-using Games.TR.Commands.Game;
-using UnityEngine;
 using Framework.GameCore.Data;
-using Framework.GameCore.Utils;
 using Framework.Photon;
 
 namespace Games.TR.Data.Effects

@@ -3,9 +3,7 @@ using ProtoBuf;
 using Games.TR.Data.Actions;
 using Games.TR.Data.Effects;
 using ProtoBuf.Meta;
-using UnityEngine;
 using Framework.GameCore.Data;
-using Framework.GameCore.Utils;
 using Framework.Photon;
 
 namespace Games.TR.Data.Entities

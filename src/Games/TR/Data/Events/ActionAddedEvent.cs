@@ -1,9 +1,7 @@
 using System;
 using ProtoBuf;
 using Games.TR.Data.Actions;
-using UnityEngine;
 using Framework.GameCore.Data;
-using Framework.GameCore.Utils;
 using Framework.Photon;
 
 namespace Games.TR.Data.Events

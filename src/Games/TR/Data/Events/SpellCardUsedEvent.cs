@@ -1,13 +1,9 @@
 using System;
 using ProtoBuf;
 using Games.TR.Data.Entities;
-using UnityEngine;
-using Framework.GameCore.Events;
 using Framework.GameCore.Data;
-using Framework.GameCore.Logic;
 using Framework.Photon;
 using Framework.Photon.Data;
-using Framework.Photon.Events;
 
 
 namespace Games.TR.Data.Events

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Framework.GameCore.Data;
 using Games.TR.Core;
 using ProtoBuf;
-using UnityEngine;
 
 namespace Games.TR.Data.Static
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Framework.GameCore.Data;
 using Games.TR.Data.Static.Entities;
 using ProtoBuf;
-using UnityEngine;
 
 namespace Games.TR.Data.Static {
 	[ProtoContract]

@@ -2,14 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Framework.Common;
-using Framework.Common.Serialization;
 using Framework.GameCore.Data;
 using Games.TR.Core;
 using Games.TR.Data;
 using Games.TR.Data.Commands;
 using Games.TR.Data.Static;
 using Games.TR.Sim.Entities;
-using UnityEngine;
 
 namespace Games.TR.Sim.AI {
 	/// <summary>

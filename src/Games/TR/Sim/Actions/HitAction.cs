@@ -64,7 +64,7 @@ namespace Games.TR.Sim.Actions
 
             if (!_targetEntity.isDisposed)
             {
-                HealthComponent health = _targetEntity.GetComponent<HealthComponent>(EntityComponentType.Health);
+                HealthComponent health = _targetEntity.GetComponent<HealthComponent>(EntityComponentType.HealthComponent);
                 // A target that already has no hitpoints left takes no further damage, so only the
                 // blow that brings it to zero or below sets _lastHit.
                 if (health.hitpoints > 0)

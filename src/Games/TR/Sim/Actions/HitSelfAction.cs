@@ -44,7 +44,7 @@ namespace Games.TR.Sim.Actions
                 return;
 
            
-            HealthComponent health = entity.GetComponent<HealthComponent>(EntityComponentType.Health);
+            HealthComponent health = entity.GetComponent<HealthComponent>(EntityComponentType.HealthComponent);
             // Damage is skipped once health is at or below zero, so _lastHit marks only the blow
             // that crossed zero.
             if (health.hitpoints > 0)

@@ -31,11 +31,11 @@ namespace Games.TR.Sim.Actions
             : base(EntityActionType.Move, entity, 0)
         {
             this._toPos = toPos;
-            _entityBody = entity.GetComponent<BodyComponent>(EntityComponentType.Body);
+            _entityBody = entity.GetComponent<BodyComponent>(EntityComponentType.BodyComponent);
             _entityMovement = entity.GetComponent<MovementComponent>(EntityComponentType.Movement);
 
-            // An urgent move has only the start and end cells and duration 0, so it completes on
-            // the first tick without the per-step position update.
+            // An urgent move has only the start and end cells and duration 0, so it moves to the
+            // end cell and completes on the first tick.
             if (urgent == false)
             {
                 _steps = PathUtils.RasterizeLine(this._entityBody.pos, this._toPos, this.entity.simulation.board.IsCellBlocked);
@@ -72,6 +72,10 @@ namespace Games.TR.Sim.Actions
             // Step index from elapsed ticks. With stepDuration 5, ticks 0 to 4 give step 0 and
             // ticks 5 to 9 give step 1. A zero stepDuration would throw here.
             var currentStep = (this.entity.simulation.time.tick - startTick) / this._entityMovement.stepDuration;
+            // The last step is taken on the tick the move completes, one tick before the step
+            // index would reach it.
+            if (startTick + duration - 1 <= this.entity.simulation.time.tick)
+                currentStep = this._steps.Count - 1;
             // Only moves forward and stays inside _steps. Step 0 is the start cell and is never
             // applied.
             if (this._currentStep < currentStep && currentStep < this._steps.Count)

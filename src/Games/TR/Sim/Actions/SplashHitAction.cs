@@ -10,13 +10,13 @@ using Games.TR.Sim.Entities;
 namespace Games.TR.Sim.Actions
 {
     /// <summary>
-    /// Damages enemy units with health left inside a square area around a target point. _lastHits
-    /// matches the targets order, one entry per target.
+    /// Damages enemy units and walls with health left inside a square area around a target point.
+    /// _lastHits matches the targets order, one entry per target.
     /// </summary>
     public class SplashHitAction : EntityAction
     {
 
-        private List<UnitEntity> _targetEntities = new List<UnitEntity>();
+        private List<Entity> _targetEntities = new List<Entity>();
         private CellPoint _targetPoint;
         private int _areaSize;
         private int _hitpoints;
@@ -61,15 +61,17 @@ namespace Games.TR.Sim.Actions
             var radius =(_areaSize - 1) / 2;
             // Units with no health left are skipped, so a dead unit is never listed or flagged a
             // second time.
-            _targetEntities =  this.entity.simulation.entityManager.units.Values.Where(e => !e.isDisposed && e.teamId != this.entity.teamId && (e.health.hitpoints > 0) && !(EntityUtils.GetDistance(e, this._targetPoint) > radius))
+            var entityManager = this.entity.simulation.entityManager;
+            _targetEntities =  entityManager.units.Values.Cast<Entity>().Concat(entityManager.walls.Values).Where(e => !e.isDisposed && e.teamId != this.entity.teamId && (e.GetComponent<HealthComponent>(EntityComponentType.HealthComponent).hitpoints > 0) && !(EntityUtils.GetDistance(e, this._targetPoint) > radius))
                 .ToList();
 
             foreach (var target in this._targetEntities)
             {
-                target.health.SetHealth(target.health.hitpoints - _hitpoints);
+                var health = target.GetComponent<HealthComponent>(EntityComponentType.HealthComponent);
+                health.SetHealth(health.hitpoints - _hitpoints);
                 // Records whether this hit took the target to zero or below, at the same index as
                 // the target in the list.
-                this._lastHits.Add(target.health.hitpoints <= 0);
+                this._lastHits.Add(health.hitpoints <= 0);
             }
 
             base.Complete();

@@ -1,6 +1,5 @@
 using Games.TR.Data.Static.Entities;
 using ProtoBuf;
-using UnityEngine;
 using Games.TR.Core;
 
 namespace Games.TR.Data.Static.Actions {

@@ -22,7 +22,7 @@ namespace Games.TR.Data.Static.Entities {
 		[ProtoMember(8)]
 		public int hitRange;
 		[ProtoMember(9)]
-		public byte priorityTarget;
+		public UnitType priorityTarget;
 		[ProtoMember(10)]
 		public List<EffectTemplate> effects;
 

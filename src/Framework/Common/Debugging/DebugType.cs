@@ -1,0 +1,7 @@
+namespace Framework.Common.Debugging
+{
+    public enum DebugType
+    {
+        Default
+    }
+}

@@ -1,0 +1,10 @@
+using ProtoBuf;
+
+namespace Framework.GameCore.Data
+{
+    [ProtoContract]
+    public abstract class BattleResultBase
+    {
+        public abstract BattleResultBase MakeClone();
+    }
+}

@@ -1,0 +1,11 @@
+namespace Framework.GameCore
+{
+    public enum GameState
+    {
+        NotInit,
+        WaitStart,
+        ProcessCommand,
+        Finished,
+        Disposed
+    }
+}

@@ -1,0 +1,8 @@
+namespace Framework.Photon.Data.Battle
+{
+    public enum PlayerType
+    {
+        Player,
+        AI
+    }
+}

@@ -1,0 +1,32 @@
+using Framework.GameCore.Data;
+using Framework.GameCore.Data.Events;
+using ProtoBuf.Meta;
+
+namespace Framework.Photon
+{
+    /// <summary>
+    /// Registers the framework's own subtypes with protobuf-net's default model. Its tags run from
+    /// 1001, apart from App's 4001.. and the games' 5001..; they must never be renumbered.
+    /// </summary>
+    public static class ProtobufBindings
+    {
+        private static bool _isBinded;
+
+        public static void Bind()
+        {
+            if (_isBinded)
+            {
+                return;
+            }
+            _isBinded = true;
+
+            var model = RuntimeTypeModel.Default;
+
+            model[typeof(ProtoEvent)].AddSubType(1001, typeof(GameEventBase));
+            model[typeof(GameEventBase)].AddSubType(1001, typeof(BattleStartedGameEvent));
+            model[typeof(GameEventBase)].AddSubType(1002, typeof(BattleFinishedGameEvent));
+
+            model[typeof(ProtoOperationRequest)].AddSubType(1001, typeof(GameCommandBase));
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Games.TR.Data
+{
+	public enum EntityType
+	{
+		Player,
+		Unit,
+		Wall,
+		Area
+	}
+}

@@ -1,0 +1,10 @@
+namespace Games.TR.Data
+{
+	public enum HitType
+	{
+		Single,
+		Meelee,
+		Range,
+		Splash
+	}
+}

@@ -1,0 +1,8 @@
+namespace Games.TR.Sim.Entities
+{
+	public enum EntityEventType
+	{
+		Created = 101,
+		Disposed = 102
+	}
+}
