@@ -15,7 +15,6 @@ using App.Social.Fake;
 using App.Social.GPG;
 using App.Users;
 using Framework.GameCore;
-using Framework.Logic;
 using GameVis.TR.UI;
 using Games.TR;
 using Games.TR.Data.Static;

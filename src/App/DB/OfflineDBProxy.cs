@@ -55,6 +55,9 @@ namespace App.DB
                 case 55:
                     HandleRecoveryHeroRequest(protoOpRequest);
                     break;
+                case (int)OpCode.ChargeChests:
+                    HandleChargeChestsRequest(protoOpRequest);
+                    break;
                 default:
                     throw new NotImplementedException();
             }
@@ -133,8 +136,8 @@ namespace App.DB
                 });
             }                        
 
-            // Resources start empty. chestCount is 0 to 5, and chestChargeTime is the current
-            // local tick count plus 0 to 3600.
+            // Resources start empty. chestCount is 0 to 5, and chestChargeTime is 0 to 3600
+            // seconds after the server time, in ticks.
             _appUserData = new TRAppUserData
             {
                 id = ClientApplication.instance.appUser.userId,
@@ -143,7 +146,7 @@ namespace App.DB
                 unitDeck = unitDeck,
                 spellDeck = spellDeck,
                 chestCount = RandomUtils.SharedRandom.Next(0, 6),
-                chestChargeTime = System.DateTime.Now.Ticks + RandomUtils.SharedRandom.Next(0, 3601),
+                chestChargeTime = new System.DateTime(serverTime).AddSeconds(RandomUtils.SharedRandom.Next(0, 3601)).Ticks,
             };
 
             GetUserDataOpResponse res = new GetUserDataOpResponse
@@ -212,6 +215,17 @@ namespace App.DB
         }
 
         private void HandleRecoveryHeroRequest(ProtoOperationRequest protoOpRequest)
+        {
+            ProtoOperationResponse response = new ProtoOperationResponse
+            {
+                opCode = protoOpRequest.opCode,
+                roomId = protoOpRequest.roomId,
+                requestId = protoOpRequest.requestId,
+            };
+            ProcessProtoOperationResponse(response);
+        }
+
+        private void HandleChargeChestsRequest(ProtoOperationRequest protoOpRequest)
         {
             ProtoOperationResponse response = new ProtoOperationResponse
             {

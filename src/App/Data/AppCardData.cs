@@ -1,5 +1,3 @@
-using Games.Data;
-using Games.Data.Static;
 using ProtoBuf;
 
 

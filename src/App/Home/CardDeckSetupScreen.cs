@@ -115,7 +115,7 @@ namespace App.Home
             if (!deckChanged)
             {
                 //Unchanged
-                TRApplication.instance.stateMachine.SetState(AppStateMachine.States.MainMenu);
+                TRApplication.instance.stateMachine.SetState((byte)ApplicationState.Home);
                 return;
             }
             // The user's decks are replaced before the save result arrives; new lists are made so
@@ -136,7 +136,7 @@ namespace App.Home
                     }
                     // The screen leaves for the main menu whether or not the save succeeded; a
                     // failure is only logged.
-                    TRApplication.instance.stateMachine.SetState(AppStateMachine.States.MainMenu);
+                    TRApplication.instance.stateMachine.SetState((byte)ApplicationState.Home);
                 });
         }
 

@@ -203,7 +203,7 @@ namespace App.Home
                 $"Upgrade \"{_appCardView.cardView.viewData.name}\" to level {_appCard.level + 2}?",
                 () =>
                 {
-                    var waitWindow = ClientApplication.instance.ShowWaitWindow("Upgrade card " + appCardId + "...");
+                    var waitWindow = ClientApplication.instance.ShowWaitWindow("Upgrade card " + appCardId + "...", string.Empty);
                     TRApplication.instance.dbMediator.UpgradeCard(appCardId, (bool success) =>
                     {
                         waitWindow.Dispose();

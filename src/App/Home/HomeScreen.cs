@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Games.TR.Data.Cards;
-using Games.TR.VisModels.Cards;
 using ClientFramework.UI.Screens;
 using ClientFramework.UI;
 using ClientFramework.UI.Windows.Default;
@@ -437,13 +435,13 @@ namespace App.Home
 		{
 			ClearCards();
 			TRAppUser appUser=TRApplication.instance.trAppUser;
-			for(int cardIndex=0;cardIndex<appUser.unitDeck.Length;cardIndex++)
+			for(int cardIndex=0;cardIndex<appUser.unitDeck.Count;cardIndex++)
 			{
 				AppCard appCard=appUser.unitDeck[cardIndex];
 				AppCardView cardView=AppCardView.Create(appCard,_battleDeckCardsContainer);
 				_battleDeckCardViews.Add(cardView);
 			}
-			for(int cardIndex=0;cardIndex<appUser.spellDeck.Length;cardIndex++)
+			for(int cardIndex=0;cardIndex<appUser.spellDeck.Count;cardIndex++)
 			{
 				AppCard appCard=appUser.spellDeck[cardIndex];
 				AppCardView cardView=AppCardView.Create(appCard,_battleDeckCardsContainer);

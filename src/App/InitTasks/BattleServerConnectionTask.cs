@@ -1,9 +1,7 @@
 using Framework.Common;
 using Framework.Photon;
 using Framework.Photon.Data.Battle;
-using Framework.Photon.Events.Event.Battle;
 using ClientFramework.App;
-using Photon;
 using Framework.Common.Tasks;
 
 namespace App.InitTasks

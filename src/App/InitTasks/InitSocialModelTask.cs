@@ -1,6 +1,5 @@
 using Framework.Common;
 using Framework.Photon.Data.Users;
-using ClientFramework.Input;
 using Framework.Common.Tasks;
 using ClientFramework.App;
 

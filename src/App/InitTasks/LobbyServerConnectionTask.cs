@@ -1,8 +1,6 @@
 using Framework.Common;
 using Framework.Photon;
-using Framework.Photon.Events.Event.Battle;
 using ClientFramework.App;
-using Photon;
 using Framework.Common.Tasks;
 
 namespace App.InitTasks

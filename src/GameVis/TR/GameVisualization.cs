@@ -2,7 +2,6 @@ using ClientFramework;
 using ClientFramework.App;
 using ClientFramework.Battles;
 using ClientFramework.UI;
-using ClientFramework.UI.Controls;
 using ClientFramework.UI.Screens;
 using ClientFramework.UI.Windows;
 using System;
@@ -30,7 +29,6 @@ using Games.TR.Data.Events;
 using Games.TR.Data.Static;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Rendering;
 using UnityEngine.UI;
 
 namespace GameVis.TR

@@ -6,8 +6,6 @@ using Framework.GameCore.Data;
 using ClientFramework.App;
 using ClientFramework.UI;
 using App.Data;
-using Games.Data;
-using Games.Data.Static;
 using Games.TR.Data;
 using Games.TR.Data.Static;
 using Games.TR.Sim;

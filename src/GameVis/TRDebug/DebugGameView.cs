@@ -4,7 +4,6 @@ using Framework.Common;
 using Framework.GameCore.Data;
 using ClientFramework;
 using ClientFramework.App;
-using ClientFramework.Pools;
 using Games.TR.Data;
 using Games.TR.Sim;
 using Games.TR.Sim.Entities;

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Games.Data;
-using Games.Data.Static;
 using ProtoBuf;
 using System.Linq;
 

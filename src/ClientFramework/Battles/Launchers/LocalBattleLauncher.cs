@@ -5,7 +5,6 @@ using Framework.GameCore;
 using Framework.Photon.Data.Battle;
 using Framework.Photon.Requests;
 using Framework.Photon.Responses;
-using TR.Battles.GameCoordinators;
 using UnityEngine;
 
 namespace ClientFramework.Battles.Launchers

@@ -3,8 +3,6 @@ using ClientFramework.UI;
 using Games.TR.Data.Static;
 using ClientFramework;
 using ClientFramework.App;
-using ClientFramework.UI.Utils;
-using Common;
 using Games.TR.Data;
 using UnityEngine;
 using UnityEngine.EventSystems;

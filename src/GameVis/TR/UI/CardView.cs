@@ -3,7 +3,6 @@ using ClientFramework.UI;
 using Games.TR.Data.Static;
 using ClientFramework;
 using ClientFramework.App;
-using Common;
 using Games.TR.Data;
 using Games.TR.Data.Static.Actions;
 using TMPro;

@@ -17,5 +17,24 @@ namespace Framework.Photon.Data.Battle
         [ProtoMember(3)] public BattleRulesBase rules;
 
         [ProtoMember(4)] public Dictionary<string, PlayerDescriptionBase> players;
+
+        public BattleDescriptionBase MakeClone()
+        {
+            var clone = new BattleDescriptionBase
+            {
+                gameType = gameType,
+                battleName = battleName,
+                rules = rules != null ? rules.MakeClone() : null
+            };
+            if (players != null)
+            {
+                clone.players = new Dictionary<string, PlayerDescriptionBase>();
+                foreach (var pair in players)
+                {
+                    clone.players.Add(pair.Key, pair.Value.MakeClone());
+                }
+            }
+            return clone;
+        }
     }
 }

@@ -2,7 +2,6 @@ using ClientFramework.App;
 using Games.TR.Data;
 using UnityEngine;
 using UnityEngine.UI;
-using AreaTemplate = Games.TR.Data.Static.Areas.AreaTemplate;
 
 namespace GameVis.TR.Entities.Views
 {

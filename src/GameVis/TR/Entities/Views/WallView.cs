@@ -3,7 +3,6 @@ using Games.TR.Data.Static.Entities;
 using GameVis.TR.Components;
 using UnityEngine;
 using UnitViewData = Games.TR.Data.Static.UnitViewData;
-using WallTemplate = Games.TR.Data.Static.Entities.WallTemplate;
 
 namespace GameVis.TR.Entities.Views
 {

@@ -1,0 +1,10 @@
+namespace App.Data.Rewards
+{
+    public enum RewardType
+    {
+        Composite,
+        Resource,
+        Card,
+        Hero
+    }
+}

@@ -1,0 +1,11 @@
+namespace ClientFramework
+{
+    /// <summary>
+    /// When an action added to ClientApplication runs each frame.
+    /// </summary>
+    public enum ActionType
+    {
+        Update,
+        LateUpdate
+    }
+}

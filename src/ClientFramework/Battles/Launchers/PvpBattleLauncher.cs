@@ -1,0 +1,18 @@
+using System;
+using ClientFramework.Lobby;
+
+namespace ClientFramework.Battles.Launchers
+{
+    public class PvpBattleLauncher : BattleLauncherBase
+    {
+        public void Initialize(string gameType, LobbyMediator lobbyMediator, BattleMediator battleMediator, Action<Battle> onBattleStarting, Action<Battle> onBattleComplete)
+        {
+            Initialize(onBattleStarting, onBattleComplete);
+        }
+
+        public override void Launch()
+        {
+            throw new NotImplementedException();
+        }
+    }
+}
