@@ -28,6 +28,7 @@ namespace Game.Tests
         public BattleSetup(int teamSize, PlayerType firstPlayerType = PlayerType.AI, string mapId = "classic", int seed = 1)
         {
             Framework.Photon.ProtobufBindings.Bind();
+            App.ProtobufBindings.Bind();
             Games.TR.ProtobufBindings.Bind();
             RandomUtils.SharedRandom = new Random(seed);
 

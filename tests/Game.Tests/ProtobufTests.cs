@@ -16,6 +16,7 @@ namespace Game.Tests
         public ProtobufTests()
         {
             Framework.Photon.ProtobufBindings.Bind();
+            App.ProtobufBindings.Bind();
             Games.TR.ProtobufBindings.Bind();
         }
 

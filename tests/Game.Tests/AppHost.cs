@@ -1,0 +1,106 @@
+using System;
+using System.IO;
+using System.Linq;
+using App;
+using ClientFramework.UI.Windows;
+using Framework.Common;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The program as the engine player starts it: a first scene with TRAppLauncher, then frames.
+    /// Each host has its own PlayerPrefs file; Dispose ends every object of the scene.
+    /// </summary>
+    public sealed class AppHost : IDisposable
+    {
+        public AppHost(int seed = 1, string prefsFile = null)
+        {
+            PlayerLoop.Reset();
+            _ownsPrefsFile = prefsFile == null;
+            this.prefsFile = prefsFile ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N") + ".txt");
+            PlayerPrefs.filePath = this.prefsFile;
+            RandomUtils.SharedRandom = new System.Random(seed);
+            new GameObject("Launcher").AddComponent<TRAppLauncher>();
+            Frames(3);
+        }
+
+        private readonly bool _ownsPrefsFile;
+
+        public string prefsFile { get; private set; }
+
+        public static TRApplication app
+        {
+            get { return TRApplication.instance; }
+        }
+
+        public void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+                PlayerLoop.RunFrame();
+            AssertNoExceptions();
+        }
+
+        private static void AssertNoExceptions()
+        {
+            Assert.True(PlayerLoop.exceptions.Count == 0, string.Join("\n", PlayerLoop.exceptions));
+        }
+
+        /// <summary>
+        /// Runs frames until the condition holds, for at most that many seconds of the real clock.
+        /// </summary>
+        public void FramesUntil(Func<bool> condition, double seconds)
+        {
+            var end = DateTime.Now.AddSeconds(seconds);
+            while (!condition() && DateTime.Now < end)
+            {
+                PlayerLoop.RunFrame();
+                System.Threading.Thread.Sleep(5);
+            }
+            AssertNoExceptions();
+            Assert.True(condition());
+        }
+
+        public static Transform Screen(string path)
+        {
+            return app.homeScreen.rectTransform.Find(path);
+        }
+
+        public static ModalWindow window
+        {
+            get { return ModalWindowsManager.instance.currentWindow; }
+        }
+
+        public static T[] Children<T>(Transform parent)
+        {
+            return Enumerable.Range(0, parent.childCount).Select(i => parent.GetChild(i).GetComponent<T>()).Where(c => c != null).ToArray();
+        }
+
+        public static string Text(Component root, string path)
+        {
+            return root.transform.Find(path).GetComponent<TextMeshProUGUI>().text;
+        }
+
+        public void Click(Transform target)
+        {
+            Assert.True(PointerInput.Click(target.gameObject), "not clickable: " + target.name);
+            Frames(2);
+        }
+
+        public void Key(KeyCode key)
+        {
+            Input.ReleaseKey(key);
+            Frames(2);
+        }
+
+        public void Dispose()
+        {
+            PlayerLoop.Reset();
+            if (_ownsPrefsFile)
+                File.Delete(prefsFile);
+        }
+    }
+}
