@@ -56,7 +56,7 @@ namespace Game.Tests
             var target = new CellPoint(12, 20);
 
             setup.Send(new UseSpellCardCommand { card = "Fireball_0", pos = target });
-            Assert.Empty(setup.events.OfType<SpellCardUsedEvent>().Where(e => e.playerId == 1));
+            Assert.DoesNotContain(setup.events.OfType<SpellCardUsedEvent>(), e => e.playerId == 1);
 
             setup.RunTo(BattleStartTick + 1);
             setup.Send(new UseSpellCardCommand { card = "Fireball_0", pos = target });
@@ -66,7 +66,7 @@ namespace Game.Tests
             Assert.All(sim.players[1].spellCards.Values, c => Assert.Equal(c.template.cooldown, c.cooldown));
 
             setup.Send(new UseSpellCardCommand { card = "Lightning_0", pos = target });
-            Assert.Single(setup.events.OfType<SpellCardUsedEvent>().Where(e => e.playerId == 1));
+            Assert.Single(setup.events.OfType<SpellCardUsedEvent>(), e => e.playerId == 1);
         }
 
         [Fact]

@@ -158,11 +158,11 @@ namespace App.Home
                 _unusedCards.Add(card);
                 if (card.cardTemplate.type == Games.TR.Data.CardType.Unit)
                 {
-                    spellCards.Add(card);
+                    unitCards.Add(card);
                 }
                 else
                 {
-                    unitCards.Add(card);
+                    spellCards.Add(card);
                 }
             }
             // Each pick is removed from its pool, so the same card can't be picked twice within
