@@ -16,7 +16,7 @@ namespace Player
     public static class Program
     {
         private const string Help =
-            "commands: show | click <path> | drag <path> <path> | key Escape|Space | pause | resume | wait <seconds> | quit";
+            "commands: show | click <path> | press <path> | drag <path> <path> | touch down|up <x> <y> | key Escape|Space | pause | resume | wait <seconds> | quit";
 
         public static void Main(string[] args)
         {
@@ -68,6 +68,22 @@ namespace Player
                     break;
                 case "click":
                     Report(words.Length > 1 && PointerInput.Click(Find(words[1])));
+                    break;
+                case "press":
+                    Report(words.Length > 1 && PointerInput.PointerDown(Find(words[1])));
+                    break;
+                case "touch":
+                    float x, y;
+                    if (words.Length > 3 && float.TryParse(words[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out x)
+                        && float.TryParse(words[3], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out y))
+                    {
+                        if (words[1] == "down")
+                            EasyTouch.TouchDown(new Vector2(x, y));
+                        else
+                            EasyTouch.TouchUp(new Vector2(x, y));
+                    }
+                    else
+                        System.Console.WriteLine(Help);
                     break;
                 case "drag":
                     Report(words.Length > 2 && PointerInput.Drag(Find(words[1]), Find(words[2])));
@@ -165,6 +181,8 @@ namespace Player
                     line += " <" + image.sprite.name + ">";
                 if (image != null && (image.color.r < 1f || image.color.g < 1f || image.color.b < 1f || image.color.a < 1f))
                     line += " " + image.color;
+                if (image != null && image.fillAmount < 1f)
+                    line += " fill " + image.fillAmount.ToString("F2");
                 if (button != null)
                     line += PointerInput.IsReachable(t.gameObject) ? " [button]" : " [button, blocked]";
                 if (line != PathOf(t))

@@ -5,7 +5,8 @@ namespace Framework.Common
 {
     /// <summary>
     /// States with an enter action, which gets SetState's parameter, and an exit action. Setting a
-    /// state exits the current one first; setting the current state again does nothing.
+    /// state exits the current one first; setting the current state again, or a state that was
+    /// not added (as after Clear), does nothing.
     /// </summary>
     public class StateMachine<T>
     {
@@ -27,12 +28,12 @@ namespace Framework.Common
 
         public void SetState(T state, object param = null)
         {
-            if (_hasState && EqualityComparer<T>.Default.Equals(currentState, state))
+            State next;
+            if ((_hasState && EqualityComparer<T>.Default.Equals(currentState, state)) || !_states.TryGetValue(state, out next))
             {
                 return;
             }
 
-            var next = _states[state];
             if (_hasState && _states[currentState].onExit != null)
             {
                 _states[currentState].onExit();

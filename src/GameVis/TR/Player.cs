@@ -160,9 +160,10 @@ namespace GameVis.TR
         public void RefreshPlannedUnitsVisibility()
         {
             // Planned units are hidden under fog of war unless they belong to the local player's
-            // team.
+            // team; OverTime has no rules and no fog.
             var visible = 
-                !this.gameVisualization.battlePhaseRules.fogOfWar 
+                this.gameVisualization.battlePhaseRules == null
+                || !this.gameVisualization.battlePhaseRules.fogOfWar 
                 || this.teamId == this.gameVisualization.appPlayerController.player.teamId;
 
             foreach (var view in plannedUseCards.Values)

@@ -111,7 +111,7 @@ namespace UnityEngine.EventSystems
             var button = FindHandler<Button>(target);
             if (button == null || !button.interactable)
                 return false;
-            button.onClick.Invoke();
+            Dispatch(() => button.onClick.Invoke());
             return true;
         }
 
@@ -125,7 +125,7 @@ namespace UnityEngine.EventSystems
             var handler = FindHandler<IPointerDownHandler>(target);
             if (handler == null)
                 return false;
-            handler.OnPointerDown(new PointerEventData { pointerEnter = target, position = Input.mousePosition });
+            Dispatch(() => handler.OnPointerDown(new PointerEventData { pointerEnter = target, position = Input.mousePosition }));
             return true;
         }
 
@@ -144,24 +144,39 @@ namespace UnityEngine.EventSystems
             var eventData = new PointerEventData { pointerDrag = dragged, position = Input.mousePosition };
             var begin = FindHandler<IBeginDragHandler>(dragged);
             if (begin != null)
-                begin.OnBeginDrag(eventData);
+                Dispatch(() => begin.OnBeginDrag(eventData));
 
             Input.mousePosition = target.transform.position;
             eventData.position = Input.mousePosition;
-            dragHandler.OnDrag(eventData);
+            Dispatch(() => dragHandler.OnDrag(eventData));
 
             if (IsReachable(target))
             {
                 eventData.pointerEnter = target;
                 var drop = FindHandler<IDropHandler>(target);
                 if (drop != null)
-                    drop.OnDrop(eventData);
+                    Dispatch(() => drop.OnDrop(eventData));
             }
 
             var end = FindHandler<IEndDragHandler>(dragged);
             if (end != null)
-                end.OnEndDrag(eventData);
+                Dispatch(() => end.OnEndDrag(eventData));
             return true;
+        }
+
+        /// <summary>
+        /// A handler's exception is printed and kept, as the engine does, and the input goes on.
+        /// </summary>
+        private static void Dispatch(System.Action handler)
+        {
+            try
+            {
+                handler();
+            }
+            catch (System.Exception e)
+            {
+                PlayerLoop.ReportException(e);
+            }
         }
     }
 }

@@ -60,9 +60,10 @@ namespace UnityEngine
                 }
                 else
                 {
+                    // The objects below a UI object are UI objects too.
                     var slash = words[0].LastIndexOf('/');
                     var parent = slash < 0 ? root.transform : root.transform.Find(words[0].Substring(0, slash));
-                    go = new GameObject(words[0].Substring(slash + 1), true, isRect);
+                    go = new GameObject(words[0].Substring(slash + 1), true, isRect || parent is RectTransform);
                     go.transform.SetParent(parent, false);
                 }
                 foreach (var type in types)

@@ -107,9 +107,9 @@ namespace GameVis.TR.Actions {
                     Debug.LogWarning("CompleteAction failed " + base.GetType().Name + " " + _entity.id + "." + id + " " + _splashHitActionData + " time=" + _entity.gameVisualization.time.tick);
                     continue;
                 }
-                // The cast assumes every splash target is a unit.
-                var unitEntity = (UnitEntity)_entity.gameVisualization.entities[targetEntityId];
-                unitEntity.health.SetHealth(unitEntity.health.health - _splashHitActionData.hitpoints);
+                // Units and walls take the hit through their health component.
+                var health = _entity.gameVisualization.entities[targetEntityId].GetComponent<Components.HealthComponent>();
+                health.SetHealth(health.health - _splashHitActionData.hitpoints);
             }
 
             // Fireball explosion effect
