@@ -1,5 +1,10 @@
 using Framework.GameCore.Data;
 using Framework.GameCore.Data.Events;
+using Framework.Photon.Data.Users;
+using Framework.Photon.Requests;
+using Framework.Photon.Requests.DB;
+using Framework.Photon.Responses;
+using Framework.Photon.Responses.DB;
 using ProtoBuf.Meta;
 
 namespace Framework.Photon
@@ -27,6 +32,18 @@ namespace Framework.Photon
             model[typeof(GameEventBase)].AddSubType(1002, typeof(BattleFinishedGameEvent));
 
             model[typeof(ProtoOperationRequest)].AddSubType(1001, typeof(GameCommandBase));
+            model[typeof(ProtoOperationRequest)].AddSubType(1002, typeof(LoginOpRequest));
+            model[typeof(ProtoOperationRequest)].AddSubType(1003, typeof(GetUserDataOpRequest));
+            model[typeof(ProtoOperationRequest)].AddSubType(1004, typeof(JoinRoomOpRequest));
+            model[typeof(ProtoOperationRequest)].AddSubType(1005, typeof(LeaveRoomOpRequest));
+
+            model[typeof(ProtoOperationResponse)].AddSubType(1001, typeof(LoginOpResponse));
+            model[typeof(ProtoOperationResponse)].AddSubType(1002, typeof(GetUserDataOpResponse));
+            model[typeof(ProtoOperationResponse)].AddSubType(1003, typeof(JoinRoomOpResponse));
+            model[typeof(ProtoOperationResponse)].AddSubType(1004, typeof(LeaveRoomOpResponse));
+            model[typeof(ProtoOperationResponse)].AddSubType(1005, typeof(JoinLobbyRoomOpResponse));
+
+            model[typeof(UserLoginData)].AddSubType(1001, typeof(FBUserLoginData));
         }
     }
 }

@@ -14,8 +14,7 @@ namespace App.Social.FBook
         /// </summary>
         public override void Connect(Action onConnectionComplete = null, Action onFail = null)
         {
-            // When the SDK is already initialized this branch still falls through to FB.Init
-            // below, so the callbacks can run more than once.
+            // An SDK that is already initialized only needs the login.
             if(FB.IsInitialized)
             {
                 if(FB.IsLoggedIn)
@@ -48,16 +47,17 @@ namespace App.Social.FBook
                                                               }
                                                           });
                 }
+                return;
             }
             
             FB.Init(
                 delegate
                     {
-                        // Execution continues after onFail here, so the login check below still
-                        // runs even when init failed.
+                        // A failed init ends here; the login is tried only on an initialized SDK.
                         if(FB.IsInitialized == false && onFail != null)
                         {
                             onFail();
+                            return;
                         }
                         if(FB.IsLoggedIn)
                         {
