@@ -1,6 +1,7 @@
 // The engine player's part and no more: it starts the first scene (a GameObject with
 // App.TRAppLauncher), runs the frame loop, and delivers what a person types, one command a line
-// on the standard input, until the input ends or the application quits.
+// on the standard input, until the input ends or the application quits. In server mode it also
+// starts the stand-in servers in this process and runs them with the frames.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -26,7 +27,10 @@ namespace Player
                     Environment.SetEnvironmentVariable("GAME_SOCIAL_PLATFORM", args[i + 1]);
             }
             if (args.Contains("--server"))
+            {
                 Environment.SetEnvironmentVariable("GAME_SERVER_ON", "true");
+                _servers = Servers.ServerHost.Start(new App.AppSettings());
+            }
 
             new GameObject("Launcher").AddComponent<App.TRAppLauncher>();
             Run(0.3);
@@ -43,7 +47,11 @@ namespace Player
             }
             PlayerLoop.Quit();
             PlayerLoop.RunFrame();
+            if (_servers != null)
+                _servers.Stop();
         }
+
+        private static Servers.ServerHost _servers;
 
         /// <summary>
         /// Runs frames, about 60 a second, for that many seconds of the real clock and at least a
@@ -55,6 +63,8 @@ namespace Player
             for (int frames = 0; (frames < 3 || clock.Elapsed.TotalSeconds < seconds) && !PlayerLoop.isQuitting; frames++)
             {
                 PlayerLoop.RunFrame();
+                if (_servers != null)
+                    _servers.Update();
                 Thread.Sleep(15);
             }
         }

@@ -145,6 +145,7 @@ namespace App
             {
                 string battleId = battles[0].id;
                 GameObject launcherGo = new GameObject("pve battle launcher");
+                launcherGo.transform.SetParent(transform, false);
 
                 var launcher = launcherGo.AddComponent<RemoteBattleLauncher>();
                 // current battle
@@ -196,11 +197,13 @@ namespace App
 
         private void OnApplicationPause(bool pauseStatus)
         {
-            // Pausing the app also pauses the simulation clock of the running battle.
+            // Pausing the app also pauses the simulation clock of the running battle, when the
+            // battle runs here and not on the server.
             if(battleMediator != null && battleMediator.currentBattle != null)
             {
-                var sim = (GameSimulation)battleMediator.currentBattle.simulation;
-                sim.time.SetPause(pauseStatus);
+                var sim = battleMediator.currentBattle.simulation as GameSimulation;
+                if(sim != null)
+                    sim.time.SetPause(pauseStatus);
             }
         }
 

@@ -17,9 +17,11 @@ namespace Game.Tests
     /// </summary>
     public sealed class AppHost : IDisposable
     {
-        public AppHost(int seed = 1, string prefsFile = null)
+        public AppHost(int seed = 1, string prefsFile = null, Servers.ServerHost servers = null)
         {
             PlayerLoop.Reset();
+            this.servers = servers;
+            Environment.SetEnvironmentVariable("GAME_SERVER_ON", servers != null ? "true" : null);
             _ownsPrefsFile = prefsFile == null;
             this.prefsFile = prefsFile ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N") + ".txt");
             PlayerPrefs.filePath = this.prefsFile;
@@ -32,6 +34,11 @@ namespace Game.Tests
 
         public string prefsFile { get; private set; }
 
+        /// <summary>
+        /// In server mode, the stand-in servers that run with the frames, as the player runs them.
+        /// </summary>
+        public Servers.ServerHost servers;
+
         public static TRApplication app
         {
             get { return TRApplication.instance; }
@@ -40,8 +47,15 @@ namespace Game.Tests
         public void Frames(int count)
         {
             for (int i = 0; i < count; i++)
-                PlayerLoop.RunFrame();
+                Frame();
             AssertNoExceptions();
+        }
+
+        private void Frame()
+        {
+            PlayerLoop.RunFrame();
+            if (servers != null)
+                servers.Update();
         }
 
         private static void AssertNoExceptions()
@@ -57,7 +71,7 @@ namespace Game.Tests
             var end = DateTime.Now.AddSeconds(seconds);
             while (!condition() && DateTime.Now < end)
             {
-                PlayerLoop.RunFrame();
+                Frame();
                 System.Threading.Thread.Sleep(5);
             }
             AssertNoExceptions();
@@ -99,6 +113,7 @@ namespace Game.Tests
         public void Dispose()
         {
             PlayerLoop.Reset();
+            Environment.SetEnvironmentVariable("GAME_SERVER_ON", null);
             if (_ownsPrefsFile)
                 File.Delete(prefsFile);
         }

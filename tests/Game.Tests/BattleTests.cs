@@ -25,7 +25,7 @@ namespace Game.Tests
         /// Shorter phases in the default rules, which every battle copies, for as long as the
         /// test runs.
         /// </summary>
-        private sealed class ShortRules : IDisposable
+        internal sealed class ShortRules : IDisposable
         {
             private readonly BattleRules _saved = MagicNumbers.defaultBattleRules;
 
@@ -43,12 +43,12 @@ namespace Game.Tests
             }
         }
 
-        private static Battle battle
+        internal static Battle battle
         {
             get { return AppHost.app.battleMediator.currentBattle; }
         }
 
-        private static GameVisualization vis
+        internal static GameVisualization vis
         {
             get { return (GameVisualization)battle.visualization; }
         }
@@ -70,7 +70,7 @@ namespace Game.Tests
         /// <summary>
         /// What the board scene would hold: a collider over the board on layer 8.
         /// </summary>
-        private static void AddBoardCollider()
+        internal static void AddBoardCollider()
         {
             var board = GameObject.CreatePrimitive(PrimitiveType.Cube);
             board.layer = 8;
@@ -78,7 +78,7 @@ namespace Game.Tests
             board.transform.position = new Vector3(0f, -0.1f, 0f);
         }
 
-        private static Vector2 ScreenPoint(CellPoint cell)
+        internal static Vector2 ScreenPoint(CellPoint cell)
         {
             return Camera.main.WorldToScreenPoint(vis.PointToVector3(cell));
         }

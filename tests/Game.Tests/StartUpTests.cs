@@ -104,11 +104,14 @@ namespace Game.Tests
                 Assert.Null(AppHost.window);
                 Assert.False(UnityEngine.PlayerLoop.isQuitting);
 
-                host.Click(AppHost.Screen("PlayButtons/PvpBattleButton"));
-                var message = Assert.IsType<MessageWindow>(AppHost.window);
-                Assert.Equal("Нет подключения к серверу", AppHost.Text(message, "Description"));
-                host.Click(message.transform.Find("OkButton"));
-                Assert.Null(AppHost.window);
+                foreach (var button in new[] { "PlayButtons/PvpBattleButton", "PlayButtons/PveBattleButton" })
+                {
+                    host.Click(AppHost.Screen(button));
+                    var message = Assert.IsType<MessageWindow>(AppHost.window);
+                    Assert.Equal("Нет подключения к серверу", AppHost.Text(message, "Description"));
+                    host.Click(message.transform.Find("OkButton"));
+                    Assert.Null(AppHost.window);
+                }
             }
         }
 

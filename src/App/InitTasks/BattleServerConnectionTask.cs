@@ -53,7 +53,8 @@ namespace App.InitTasks
 			{
 				return;
 			}
-			if (_started)
+			// The battle mediator is gone when the application is disposed before its tasks.
+			if (_started && TRApplication.instance.battleMediator != null)
 			{
 				var battleServer=TRApplication.instance.battleMediator.server;
 				battleServer.eventMessenger.RemoveListener(20202,OnConnectionError);

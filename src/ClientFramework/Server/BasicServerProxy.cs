@@ -15,7 +15,6 @@ namespace ClientFramework.Server
     {
         public const int CONNECTED = 20201;
         public const int CONNECTION_ERROR = 20202;
-        public const int DISCONNECTED = 20203;
         public const int AUTHENTICATED = 20204;
 
         private readonly Dictionary<int, ServerOperation> _operations = new Dictionary<int, ServerOperation>();

@@ -6,11 +6,17 @@ namespace Framework.Photon
     /// </summary>
     public enum OpCode
     {
+        Authenticate = 10,
         Login = 12,
         GetUserData = 13,
 
+        JoinLobbyRoom = 21,
+        CreateBattle = 22,
+        GetCurrentBattles = 23,
+
         JoinRoom = 31,
         LeaveRoom = 32,
+        GameCommand = 33,
 
         SaveBattleDeck = 51,
         SaveBattleHeroes = 52,

@@ -36,12 +36,17 @@ namespace Framework.Photon
             model[typeof(ProtoOperationRequest)].AddSubType(1003, typeof(GetUserDataOpRequest));
             model[typeof(ProtoOperationRequest)].AddSubType(1004, typeof(JoinRoomOpRequest));
             model[typeof(ProtoOperationRequest)].AddSubType(1005, typeof(LeaveRoomOpRequest));
+            model[typeof(ProtoOperationRequest)].AddSubType(1006, typeof(AuthenticateOpRequest));
+            model[typeof(ProtoOperationRequest)].AddSubType(1007, typeof(JoinLobbyRoomOpRequest));
+            model[typeof(ProtoOperationRequest)].AddSubType(1008, typeof(CreateBattleOpRequest));
+            model[typeof(ProtoOperationRequest)].AddSubType(1009, typeof(GetCurrentBattlesOpRequest));
 
             model[typeof(ProtoOperationResponse)].AddSubType(1001, typeof(LoginOpResponse));
             model[typeof(ProtoOperationResponse)].AddSubType(1002, typeof(GetUserDataOpResponse));
             model[typeof(ProtoOperationResponse)].AddSubType(1003, typeof(JoinRoomOpResponse));
             model[typeof(ProtoOperationResponse)].AddSubType(1004, typeof(LeaveRoomOpResponse));
             model[typeof(ProtoOperationResponse)].AddSubType(1005, typeof(JoinLobbyRoomOpResponse));
+            model[typeof(ProtoOperationResponse)].AddSubType(1006, typeof(GetCurrentBattlesOpResponse));
 
             model[typeof(UserLoginData)].AddSubType(1001, typeof(FBUserLoginData));
         }

@@ -23,6 +23,11 @@ namespace UnityEngine
         {
             PlayerLoop.Quit();
         }
+
+        internal static void Reset()
+        {
+            loadedLevelName = null;
+        }
     }
 
     public static class Screen

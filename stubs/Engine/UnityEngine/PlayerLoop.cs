@@ -95,6 +95,7 @@ namespace UnityEngine
             _coroutines.Clear();
             exceptions.Clear();
             Input.EndFrame();
+            Application.Reset();
             isQuitting = false;
         }
 

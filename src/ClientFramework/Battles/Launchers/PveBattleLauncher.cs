@@ -1,18 +1,25 @@
 using System;
 using ClientFramework.Lobby;
+using Framework.Photon.Data.Battle;
 
 namespace ClientFramework.Battles.Launchers
 {
-    public class PveBattleLauncher : BattleLauncherBase
+    /// <summary>
+    /// A battle of the client's own description, which the lobby creates on the battle server.
+    /// </summary>
+    public class PveBattleLauncher : RemoteBattleLauncher
     {
-        public void Initialize(Framework.Photon.Data.Battle.BattleDescriptionBase battleDescription, LobbyMediator lobbyMediator, BattleMediator battleMediator, Action<Battle> onBattleStarting, Action<Battle> onBattleComplete)
+        private BattleDescriptionBase _battleDescription;
+
+        public void Initialize(BattleDescriptionBase battleDescription, LobbyMediator lobbyMediator, BattleMediator battleMediator, Action<Battle> onBattleStarting, Action<Battle> onBattleComplete)
         {
-            Initialize(onBattleStarting, onBattleComplete);
+            _battleDescription = battleDescription;
+            Initialize(lobbyMediator, battleMediator, onBattleStarting, onBattleComplete);
         }
 
         public override void Launch()
         {
-            throw new NotImplementedException();
+            _lobbyMediator.CreateBattle(_battleDescription, StartRemoteBattle);
         }
     }
 }

@@ -11,6 +11,11 @@ namespace Framework.GameCore.Data
     {
         [ProtoMember(1)] public int playerId;
 
+        protected GameCommandBase()
+        {
+            opCode = (int)OpCode.GameCommand;
+        }
+
         public abstract byte type { get; }
 
         protected override void CopyParametersTo(ProtoOperationRequest target)
