@@ -156,12 +156,13 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// A copy of this object's tree with new components of the same types; prepare places
-        /// the copy's root before its scripts wake.
+        /// A copy of this object's tree, named "...(Clone)", with new components of the same
+        /// types; prepare places the copy's root before its scripts wake.
         /// </summary>
         internal GameObject Clone(Action<Transform> prepare)
         {
             var clone = CloneTree(null);
+            clone.name = name + "(Clone)";
             if (prepare != null)
                 prepare(clone.transform);
             if (clone.activeInHierarchy)
