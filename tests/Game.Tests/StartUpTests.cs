@@ -32,6 +32,10 @@ namespace Game.Tests
                 Assert.Equal("0", AppHost.Text(app.homeScreen, "Gold/Amount"));
                 Assert.Equal(user.chestCount > 0, AppHost.Screen("Chests/Chests").gameObject.activeSelf);
                 Assert.Equal(user.chestCount <= 0, AppHost.Screen("Chests/ChargeButton").gameObject.activeSelf);
+                var chargeSeconds = (new DateTime(user.chestChargeTime) - new DateTime(app.dbMediator.serverTime)).TotalSeconds;
+                Assert.Equal(0, user.chestCount);
+                Assert.InRange(chargeSeconds, 1, 3600);
+                Assert.True(AppHost.Screen("Chests/ChargeTime").gameObject.activeSelf);
             }
         }
 
