@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using App.Home;
 using ClientFramework.Battles;
-using ClientFramework.Battles.Launchers;
 using ClientFramework.UI.Screens;
 using Framework.Common;
 using Framework.GameCore;
@@ -193,10 +192,10 @@ namespace Game.Tests
                 host.Frames(1);
 
                 var card = user.cards.GetItem(user.cards.GetKeys().First(id => user.cards.GetItem(id).expPoints >= 5));
-                host.Click(AppHost.Children<AppCardView>(screen.rectTransform.Find("Inventory")).Concat(AppHost.Children<AppCardView>(screen.rectTransform.Find("UnitDeck"))).Concat(AppHost.Children<AppCardView>(screen.rectTransform.Find("SpellDeck"))).First(v => v.appCard == card).transform);
+                host.Click(new[] { "Inventory", "UnitDeck", "SpellDeck" }.SelectMany(n => AppHost.Children<AppCardView>(screen.rectTransform.Find(n))).First(v => v.appCard == card).transform);
                 host.Click(AppHost.window.transform.Find("Info/Buttons/UpgradeButton"));
                 host.Click(AppHost.window.transform.Find("YesButton"));
-                host.FramesUntil(() => AppHost.window is CardInfoWindow && !AppHost.window.transform.Find("Info/Buttons/UpgradeButton").gameObject.activeSelf || card.level == 1, 2);
+                host.FramesUntil(() => card.level == 1, 2);
                 host.Key(KeyCode.Escape);
                 host.Key(KeyCode.Escape);
                 host.FramesUntil(() => ScreenManager.instance.currentScreen == AppHost.app.homeScreen, 2);

@@ -7,7 +7,6 @@ using Games.TR.Data;
 using Games.TR.Data.Commands;
 using Games.TR.Data.Events;
 using Games.TR.Data.Static.Entities;
-using Games.TR.Sim;
 using Games.TR.Sim.Entities;
 using Xunit;
 

@@ -5,7 +5,6 @@ using Framework.Common;
 using Framework.Photon.Data.Battle;
 using Framework.Photon.Requests;
 using Framework.Photon.Responses;
-using UnityEngine;
 
 namespace ClientFramework.Lobby
 {

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine's UnityEngine.Object: names, Instantiate, Destroy and
 // DontDestroyOnLoad, and the engine's rule that a destroyed object compares equal to null.
-using System.Linq;
 
 namespace UnityEngine
 {

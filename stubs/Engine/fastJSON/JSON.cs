@@ -1,7 +1,6 @@
 // Stand-in for the fastJSON library: Parse hands on to .NET's System.Text.Json and gives the
 // library's shapes, a Dictionary<string, object> for an object, a List<object> for an array, and
 // strings, doubles, bools or null for the values.
-using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
 
