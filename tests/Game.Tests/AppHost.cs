@@ -20,6 +20,10 @@ namespace Game.Tests
         public AppHost(int seed = 1, string prefsFile = null, Servers.ServerHost servers = null)
         {
             PlayerLoop.Reset();
+            // Reset ended the pooled unit views too; a new process starts with empty pools.
+            ((System.Collections.IDictionary)typeof(GameVis.TR.Entities.Views.PrefabObjectPool)
+                .GetField("viewsPools", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .GetValue(null)).Clear();
             this.servers = servers;
             Environment.SetEnvironmentVariable("GAME_SERVER_ON", servers != null ? "true" : null);
             _ownsPrefsFile = prefsFile == null;
