@@ -83,14 +83,13 @@ namespace Player
                     Report(words.Length > 1 && PointerInput.PointerDown(Find(words[1])));
                     break;
                 case "touch":
-                    float x, y;
-                    if (words.Length > 3 && float.TryParse(words[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out x)
-                        && float.TryParse(words[3], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out y))
+                    double x, y;
+                    if (words.Length > 3 && TryNumber(words[2], out x) && TryNumber(words[3], out y))
                     {
                         if (words[1] == "down")
-                            EasyTouch.TouchDown(new Vector2(x, y));
+                            EasyTouch.TouchDown(new Vector2((float)x, (float)y));
                         else
-                            EasyTouch.TouchUp(new Vector2(x, y));
+                            EasyTouch.TouchUp(new Vector2((float)x, (float)y));
                     }
                     else
                         System.Console.WriteLine(Help);
@@ -113,7 +112,7 @@ namespace Player
                     break;
                 case "wait":
                     double seconds;
-                    if (words.Length > 1 && double.TryParse(words[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
+                    if (words.Length > 1 && TryNumber(words[1], out seconds))
                         Run(seconds);
                     break;
                 case "quit":
@@ -123,6 +122,11 @@ namespace Player
                     System.Console.WriteLine(Help);
                     break;
             }
+        }
+
+        private static bool TryNumber(string word, out double value)
+        {
+            return double.TryParse(word, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value);
         }
 
         private static void Report(bool done)
@@ -184,7 +188,8 @@ namespace Player
                 var text = t.GetComponent<TextMeshProUGUI>();
                 var button = t.GetComponent<Button>();
                 var image = t.GetComponent<Image>();
-                var line = PathOf(t);
+                var path = PathOf(t);
+                var line = path;
                 if (text != null)
                     line += " \"" + text.text + "\"";
                 if (image != null && image.sprite != null)
@@ -195,7 +200,7 @@ namespace Player
                     line += " fill " + image.fillAmount.ToString("F2");
                 if (button != null)
                     line += PointerInput.IsReachable(t.gameObject) ? " [button]" : " [button, blocked]";
-                if (line != PathOf(t))
+                if (line != path)
                     System.Console.WriteLine(line);
             }
         }

@@ -5,7 +5,6 @@
 // finished battle ends its room and is reported to the DB server for the rewards.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using ExitGames.Client.Photon;
 using Framework.Common;
@@ -16,7 +15,6 @@ using Framework.Photon.Data.Battle;
 using Framework.Photon.Requests;
 using Framework.Photon.Responses;
 using Games.TR.Data;
-using Games.TR.Data.Static;
 using Games.TR.Sim;
 
 namespace Servers
@@ -31,8 +29,7 @@ namespace Servers
             {
                 this.lobbyData = lobbyData;
                 var rules = (BattleRules)lobbyData.battleDescription.rules;
-                var mapFile = Path.Combine(AppContext.BaseDirectory, "Resources", "Data", "Maps", rules.mapId + ".bytes");
-                simulation = new GameSimulation(lobbyData.battleId, FakeStaticData.FakeStaticGameData.CreateFakeData(), ProtobufUtils.DeserializeObject<MapData>(File.ReadAllBytes(mapFile)));
+                simulation = new GameSimulation(lobbyData.battleId, FakeStaticData.FakeStaticGameData.CreateFakeData(), App.MapGenerator.LoadMap(rules.mapId));
                 simulation.Initialize(lobbyData.battleDescription.MakeClone());
                 simulation.eventMessenger.AddAnyEventListener(OnSimulationEvent);
                 simulation.Start();

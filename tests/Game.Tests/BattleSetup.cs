@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using FakeStaticData;
 using Framework.Common;
 using Framework.Photon.Data.Battle;
@@ -59,7 +58,7 @@ namespace Game.Tests
                 description.players.Add(player.userId, player);
             }
 
-            map = LoadMap(mapId);
+            map = App.MapGenerator.LoadMap(mapId);
             events = new List<IEvent>();
         }
 
@@ -68,12 +67,6 @@ namespace Game.Tests
         public MapData map { get; private set; }
         public GameSimulation sim { get; private set; }
         public List<IEvent> events { get; private set; }
-
-        public static MapData LoadMap(string mapId)
-        {
-            var path = Path.Combine(AppContext.BaseDirectory, "Resources", "Data", "Maps", mapId + ".bytes");
-            return ProtobufUtils.DeserializeObject<MapData>(File.ReadAllBytes(path));
-        }
 
         /// <summary>
         /// Creates and starts the simulation; every event it raises is kept in events.

@@ -70,7 +70,7 @@ namespace Game.Tests
         {
             foreach (var mapId in new[] { "classic", "test02" })
             {
-                var map = BattleSetup.LoadMap(mapId);
+                var map = App.MapGenerator.LoadMap(mapId);
 
                 Assert.Equal(mapId, map.id);
                 Assert.Equal(map.width * map.length, map.cells.Length);

@@ -4,7 +4,6 @@ using Framework.Common;
 using Framework.Photon.Data.Users;
 using Framework.Photon.Requests.DB;
 using Framework.Photon.Responses.DB;
-using UnityEngine;
 
 namespace ClientFramework.DB
 {
@@ -40,9 +39,7 @@ namespace ClientFramework.DB
 
         protected virtual BasicServerProxy CreateServerProxy()
         {
-            var serverObject = new GameObject("Server");
-            serverObject.transform.SetParent(transform);
-            return serverObject.AddComponent<ServerProxy>();
+            return GameObjectUtils.CreateObject<ServerProxy>("Server", transform);
         }
 
         public void Connect(string serverUrl, string appId, Action<bool> callback)

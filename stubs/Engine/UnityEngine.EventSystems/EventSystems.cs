@@ -67,26 +67,26 @@ namespace UnityEngine.EventSystems
         /// </summary>
         public static bool IsReachable(GameObject target)
         {
-            if (target == null || !target.activeInHierarchy)
-                return false;
-            for (var t = target.transform; t != null; t = t.parent)
-            {
-                var group = t.gameObject.GetComponent<CanvasGroup>();
-                if (group != null && group.enabled && !group.blocksRaycasts)
-                    return false;
-            }
-            return true;
+            return target != null && target.activeInHierarchy && !AnyCanvasGroup(target, g => !g.blocksRaycasts);
         }
 
         private static bool IsInteractable(GameObject target)
         {
+            return !AnyCanvasGroup(target, g => !g.interactable);
+        }
+
+        /// <summary>
+        /// Whether an enabled CanvasGroup on the object or above it matches.
+        /// </summary>
+        private static bool AnyCanvasGroup(GameObject target, System.Func<CanvasGroup, bool> match)
+        {
             for (var t = target.transform; t != null; t = t.parent)
             {
                 var group = t.gameObject.GetComponent<CanvasGroup>();
-                if (group != null && group.enabled && !group.interactable)
-                    return false;
+                if (group != null && group.enabled && match(group))
+                    return true;
             }
-            return true;
+            return false;
         }
 
         private static T FindHandler<T>(GameObject target) where T : class

@@ -25,11 +25,6 @@ namespace Games.TR.Core.Pathfinders.GridBased.PathFinders.Dijkstra
         public int Width { get; private set; }
         public int Height { get; private set; }
 
-        public bool HasOpenNodes
-        {
-            get { return _openNodes.Count > 0; }
-        }
-
         protected abstract T OnCreateFirstNode(Point2D startPoint, Point2D endPoint);
 
         protected abstract T OnCreateNode(Point2D point, T origin, params object[] arguments);
