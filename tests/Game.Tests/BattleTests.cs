@@ -180,6 +180,26 @@ namespace Game.Tests
                 var planned = me.plannedUseCards.Values.First();
                 var from = slots[planned.data.slotId];
                 var freeSlot = Enumerable.Range(0, slots.Count).First(s => me.plannedUseCards.Values.All(c => c.data.slotId != s));
+                var container = vis.entityViewContainer;
+                var unitViews = Enumerable.Range(0, container.childCount).Select(container.GetChild).Where(t => t.name == planned.gameObject.name + " View").ToList();
+                var places = unitViews.Select(t => t.position).ToList();
+
+                // Dragged over the free slot, then off the board, and dropped there: the move is
+                // cancelled and the unit stands on its first slot again.
+                var offBoard = new Vector2(-5000, -5000);
+                EasyTouch.TouchDown(ScreenPoint(from));
+                host.Frames(1);
+                Input.mousePosition = ScreenPoint(slots[freeSlot]);
+                host.Frames(1);
+                Assert.NotEqual(places, unitViews.Select(t => t.position));
+                Input.mousePosition = offBoard;
+                host.Frames(1);
+                Assert.False(planned.gameObject.activeSelf);
+                EasyTouch.TouchUp(offBoard);
+                host.Frames(2);
+                Assert.Empty(events.OfType<PlannedUnitMovedEvent>());
+                Assert.True(planned.gameObject.activeSelf);
+                Assert.Equal(places, unitViews.Select(t => t.position));
 
                 EasyTouch.TouchDown(ScreenPoint(from));
                 host.Frames(1);

@@ -86,8 +86,9 @@ namespace GameVis.TR.PlayerControls
             }
 
             var touchPoint = GetTouchCellPoint();
-            var newSlotId = FindNearestSlot(touchPoint);
-            // Dropping off-slot or on the same slot cancels the move; Dispose puts the units back.
+            var newSlotId = touchPoint == null ? -1 : FindNearestSlot(touchPoint);
+            // Dropping off the board, off-slot or on the same slot cancels the move; Dispose puts
+            // the units back.
             if (newSlotId < 0 || newSlotId == _plannedUseCardView.data.slotId)
             {
                 // back to default control
