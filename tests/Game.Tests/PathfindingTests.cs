@@ -30,6 +30,13 @@ namespace Game.Tests
                 .ToList();
             Assert.DoesNotContain(cells, c => IsBlocked(c.x, c.z));
             Assert.Contains(new CellPoint(5, 9), cells);
+
+            // A pocket open toward the start, with the end behind it: the shortest way goes round
+            // its side in 18 steps, one a row.
+            var pocket = new CellPathfinder((x, z) => ((x == 8 || x == 16) && z >= 8 && z <= 14) || (z == 14 && x >= 8 && x <= 16));
+            var around = pocket.FindPath(new CellPoint(12, 2), new CellPoint(12, 20));
+            Assert.Equal(18, Enumerable.Range(0, around.points.Count - 1)
+                .Sum(i => System.Math.Max(System.Math.Abs(around.points[i + 1].x - around.points[i].x), System.Math.Abs(around.points[i + 1].z - around.points[i].z))));
         }
 
         [Fact]

@@ -454,11 +454,14 @@
 		    }
 		    _aiPlayerControllers.Clear();
 
-		    foreach (var player in players.Values)
+		    if (players != null)
 		    {
-		        player.Dispose();
+		        foreach (var player in players.Values)
+		        {
+		            player.Dispose();
+		        }
+		        players.Clear();
 		    }
-		    players.Clear();
 
             if (entityManager != null)
             {

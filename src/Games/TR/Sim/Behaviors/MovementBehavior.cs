@@ -129,6 +129,9 @@ namespace Games.TR.Sim.Behaviors
             {
                 GoTo(this.target.point);
 
+                if (normalizedTargetPoint == null)
+                    return state;
+
                 if (normalizedTargetPoint == this.unit.body.pos)
                 {
                     state = TaskState.Complete;

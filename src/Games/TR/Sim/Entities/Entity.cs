@@ -291,6 +291,13 @@ namespace Games.TR.Sim.Entities
 				currentAction = null;
 			}
 
+			// Instant actions still waiting for their tick are reported as failed as well.
+			foreach (var action in _instantActions)
+			{
+				FinalizeAction(action);
+			}
+			_instantActions.Clear();
+
 			foreach (var effect in _effects)
 			{
 				effect.Dispose();

@@ -5,10 +5,7 @@ namespace Games.TR.Data.Static.Entities {
 	public abstract class EntityTemplate {
 		[ProtoMember(1)]
 		public string id;
-		/// <summary>
-		/// Tag 1 is also used by id above, so id and level share a field number in this contract.
-		/// </summary>
-		[ProtoMember(1)]
+		[ProtoMember(4)]
 		public int level;
 		[ProtoMember(2)]
 		public string viewDataId;

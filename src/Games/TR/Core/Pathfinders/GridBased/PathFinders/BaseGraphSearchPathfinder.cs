@@ -34,6 +34,17 @@ namespace Games.TR.Core.Pathfinders.GridBased.PathFinders
             return point.X != neighborPoint.X && point.Y != neighborPoint.Y ? DiagonalDistance : StraightDistance;
         }
 
+        /// <summary>
+        /// The cost of the cheapest route on an open grid: diagonal steps while both axes differ,
+        /// straight ones for the rest. It never overestimates, so the search finds a shortest path.
+        /// </summary>
+        protected int EstimatedDistance(Point2D point, Point2D endPoint)
+        {
+            var dx = Math.Abs(endPoint.X - point.X);
+            var dy = Math.Abs(endPoint.Y - point.Y);
+            return StraightDistance * Math.Max(dx, dy) + (DiagonalDistance - StraightDistance) * Math.Min(dx, dy);
+        }
+
         public bool TryFindPath(Point2D start, Point2D end, Func<int, int, bool> stopFunction,
             out ICollection<Point2D> path, out ICollection<Point2D> openPoints, bool optimize = true)
         {

@@ -1,5 +1,4 @@
 using System;
-using Games.TR.Core.Pathfinders.Helpers;
 
 namespace Games.TR.Core.Pathfinders.GridBased.PathFinders.AStar
 {
@@ -9,8 +8,9 @@ namespace Games.TR.Core.Pathfinders.GridBased.PathFinders.AStar
 
         /// <summary>
         /// The new cost is the current cost plus the step to the neighbour. An unseen neighbour is
-        /// opened with estimate = cost + heuristic. A known neighbour is updated only when strictly
-        /// cheaper, so among equal-cost routes the first origin stays.
+        /// opened with estimate = cost + heuristic. A known neighbour is opened again only when
+        /// strictly cheaper, so among equal-cost routes the first origin stays; its older node is
+        /// skipped once the cell is closed.
         /// </summary>
         protected override void OnPerformAlgorithm(AStarNode currentNode, AStarNode neighborNode, Point2D neighborPoint, Point2D endPoint, Func<int, int, bool> stopFunction)
         {
@@ -18,11 +18,11 @@ namespace Games.TR.Core.Pathfinders.GridBased.PathFinders.AStar
 
             if (neighborNode == null)
             {
-                Map.OpenNode(neighborPoint, currentNode, newScore, newScore + HeuristicHelper.FastEuclideanDistance(neighborPoint, endPoint));
+                Map.OpenNode(neighborPoint, currentNode, newScore, newScore + EstimatedDistance(neighborPoint, endPoint));
             }
             else if (newScore < neighborNode.Score)
             {
-                neighborNode.Update(newScore, newScore + HeuristicHelper.FastEuclideanDistance(neighborPoint, endPoint), currentNode);
+                Map.OpenNode(neighborPoint, currentNode, newScore, newScore + EstimatedDistance(neighborPoint, endPoint));
             }
         }
     }
