@@ -118,6 +118,13 @@ namespace Game.Tests
                 host.Key(KeyCode.Escape);
                 Assert.Null(AppHost.window);
                 Assert.Same(screen, ScreenManager.instance.currentScreen);
+
+                // A unit card lists its unit's hit range.
+                host.Click(Views("UnitDeck")[0].transform);
+                var spawn = (Games.TR.Data.Static.Actions.SpawnActionTemplate)Cards("UnitDeck")[0].cardTemplate.actionTemplate;
+                var unit = (Games.TR.Data.Static.Entities.UnitEntityTemplate)AppHost.app.staticGameData.entityTemplates[spawn.entityTemplate];
+                var range = AppHost.Children<SimpleParameterView>(AppHost.window.transform.Find("Params/1")).Single(p => AppHost.Text(p, "Name") == "Hit range");
+                Assert.Equal(unit.hitRange.ToString(), AppHost.Text(range, "Value"));
             }
         }
 

@@ -193,6 +193,17 @@ namespace Game.Tests
 
                 var card = user.cards.GetItem(user.cards.GetKeys().First(id => user.cards.GetItem(id).expPoints >= 5));
                 host.Click(new[] { "Inventory", "UnitDeck", "SpellDeck" }.SelectMany(n => AppHost.Children<AppCardView>(screen.rectTransform.Find(n))).First(v => v.appCard == card).transform);
+
+                // An upgrade the server refuses leaves the card as it was.
+                var stored = servers.db.GetUser(user.userId).cards[card.id];
+                var expPoints = stored.expPoints;
+                stored.expPoints = 0;
+                host.Click(AppHost.window.transform.Find("Info/Buttons/UpgradeButton"));
+                host.Click(AppHost.window.transform.Find("YesButton"));
+                host.FramesUntil(() => AppHost.window is CardInfoWindow, 2);
+                Assert.Equal(0, card.level);
+                stored.expPoints = expPoints;
+
                 host.Click(AppHost.window.transform.Find("Info/Buttons/UpgradeButton"));
                 host.Click(AppHost.window.transform.Find("YesButton"));
                 host.FramesUntil(() => card.level == 1, 2);

@@ -91,6 +91,11 @@ namespace Game.Tests
                 Assert.Equal("00:01", AppHost.Text(AppHost.app.homeScreen, "Chests/ChargeTime"));
                 host.FramesUntil(() => user.chestCount == 5, 3);
                 Assert.False(AppHost.Screen("Chests/ChargeButton").gameObject.activeSelf);
+
+                // Opening a chest is answered offline as well, with no reward.
+                var answered = false;
+                AppHost.app.dbMediator.OpenChest((reward, isGoldChest) => answered = reward == null && !isGoldChest);
+                Assert.True(answered);
             }
         }
 

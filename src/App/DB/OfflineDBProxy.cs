@@ -13,6 +13,7 @@ using ClientFramework.App;
 using ClientFramework.Server;
 using Games.TR.Data.Static;
 using App.Data.Requests;
+using App.Data.Responses;
 
 namespace App.DB
 {
@@ -57,6 +58,9 @@ namespace App.DB
                     break;
                 case (int)OpCode.ChargeChests:
                     HandleChargeChestsRequest(protoOpRequest);
+                    break;
+                case (int)OpCode.OpenChest:
+                    HandleOpenChestRequest(protoOpRequest);
                     break;
                 default:
                     throw new NotImplementedException();
@@ -230,6 +234,16 @@ namespace App.DB
             ProtoOperationResponse response = new ProtoOperationResponse
             {
                 opCode = protoOpRequest.opCode,
+                roomId = protoOpRequest.roomId,
+                requestId = protoOpRequest.requestId,
+            };
+            ProcessProtoOperationResponse(response);
+        }
+
+        private void HandleOpenChestRequest(ProtoOperationRequest protoOpRequest)
+        {
+            OpenChestOpResponse response = new OpenChestOpResponse
+            {
                 roomId = protoOpRequest.roomId,
                 requestId = protoOpRequest.requestId,
             };

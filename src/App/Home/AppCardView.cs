@@ -68,6 +68,11 @@ namespace App.Home
             {
                 _expText.text = string.Empty;
                 _upgradeSign.gameObject.SetActive(false);
+                if (_cardView != null)
+                {
+                    _cardView.Dispose();
+                    _cardView = null;
+                }
                 return;
             }
 

@@ -118,8 +118,10 @@ namespace App.Home
                 TRApplication.instance.stateMachine.SetState((byte)ApplicationState.Home);
                 return;
             }
-            // The user's decks are replaced before the save result arrives; new lists are made so
-            // later edits here don't change them.
+            // The user's decks are replaced before the save result arrives, and put back if the save
+            // fails; new lists are made so later edits here don't change them.
+            var savedUnitDeck = appUser.unitDeck;
+            var savedSpellDeck = appUser.spellDeck;
             appUser.unitDeck = new List<AppCard>(_unitDeckCards);
             appUser.spellDeck = new List<AppCard>(_spellDeckCards);
             ModalWindow waitWindow = ClientApplication.instance.ShowWaitWindow("Saving deck...", string.Empty);
@@ -133,9 +135,10 @@ namespace App.Home
                     if (!success)
                     {
                         Debug.LogWarning("Saving deck failed");
+                        appUser.unitDeck = savedUnitDeck;
+                        appUser.spellDeck = savedSpellDeck;
                     }
-                    // The screen leaves for the main menu whether or not the save succeeded; a
-                    // failure is only logged.
+                    // The screen leaves for the main menu whether or not the save succeeded.
                     TRApplication.instance.stateMachine.SetState((byte)ApplicationState.Home);
                 });
         }

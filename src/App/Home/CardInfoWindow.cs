@@ -134,7 +134,7 @@ namespace App.Home
                 AddParameter("DPS", (((float)unitTemplate.hit.hitpoints) / ((float)unitTemplate.hitCooldown) * 10f).ToString("F"));
                 AddParameter("Hit power", unitTemplate.hit.hitpoints.ToString());
                 AddParameter("Hit type", unitTemplate.hit.hitType.ToString());
-                AddParameter("Hit range", unitTemplate.hitCooldown.ToString());
+                AddParameter("Hit range", unitTemplate.hitRange.ToString());
                 if (unitTemplate.hit.hitType == HitType.Splash)
                 {
                     AddParameter("Hit area", unitTemplate.hit.areaSize.ToString());
@@ -210,9 +210,10 @@ namespace App.Home
                         if (!success)
                         {
                             Debug.LogWarning("Upgrade card " + appCardId + " failed");
+                            return;
                         }
-                        // The card is upgraded locally and the window refreshed even when the
-                        // server call fails; the failure is only logged.
+                        // The card is upgraded locally and the window refreshed once the server
+                        // has upgraded it; a failure leaves both as they were.
                         _appCard.UpgradeCard();
                         if (_onUpgradeCallback != null)
                         {

@@ -190,10 +190,11 @@ namespace App.Users
         {
             if (isDisposed) return;
             cards = null;
-			// unitDeck and spellDeck are only created in InitUserData, so Dispose expects that to
-			// have run first.
-			unitDeck.Clear();
-			spellDeck.Clear();
+			// unitDeck and spellDeck are only created in InitUserData, which may not have run yet.
+			if (unitDeck != null)
+				unitDeck.Clear();
+			if (spellDeck != null)
+				spellDeck.Clear();
             base.Dispose();
         }
     }

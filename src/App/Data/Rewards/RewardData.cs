@@ -27,7 +27,7 @@ namespace App.Data.Rewards {
 
         /// <summary>
         /// Flattens a reward into single-entry rewards. For example, resources {gold:10, gems:2}
-        /// becomes two rewards. Hero rewards, and any other type, throw.
+        /// becomes two rewards. Any other type throws.
         /// </summary>
         public static List<RewardData> DecompositeReward(RewardData rewardData) {
             if (rewardData.type == RewardType.Composite) {
@@ -53,8 +53,14 @@ namespace App.Data.Rewards {
                     result.Add(new CardRewardData() { cards = new Dictionary<string, int>() { { nestedR.Key, nestedR.Value } } });
                 }
                 return result;
+            } else if (rewardData.type == RewardType.Hero) {
+                var rewards = rewardData as HeroRewardData;
+                var result = new List<RewardData>();
+                foreach (var nestedR in rewards.heroes) {
+                    result.Add(new HeroRewardData() { heroes = new Dictionary<string, int>() { { nestedR.Key, nestedR.Value } } });
+                }
+                return result;
             } else {
-                // HeroRewardData reaches this branch too, because its type is Hero.
                 throw new Exception("Unknown resource type: " + rewardData.type);
             }
         }
