@@ -117,6 +117,9 @@ namespace Game.Tests
             {
                 var events = StartBattle(host);
                 var cardButtons = vis.gameScreen.cardButtons;
+                var phases = new List<BattlePhase>();
+                var time = vis.time;
+                time.onBattlePhaseChanged += () => phases.Add(time.battlePhase);
 
                 host.FramesUntil(() => vis.time.battlePhase == BattlePhase.Battle, 4);
                 Assert.Equal(vis.appPlayerController.player.spellCards.Values, cardButtons.Select(b => b.card));
@@ -130,6 +133,7 @@ namespace Game.Tests
                 Assert.Equal(expected, AppHost.Text(window, "Result"));
                 Assert.Equal(result.teamScores[TeamId.TeamB].ToString(), AppHost.Text(window, "TeamB/Score"));
                 Assert.Contains(result.reason.ToString(), AppHost.Text(window, "EndReason"));
+                Assert.Equal(phases.Distinct(), phases);
 
                 host.Click(window.transform.Find("OkButton"));
                 Assert.Same(AppHost.app.homeScreen, ScreenManager.instance.currentScreen);
@@ -150,11 +154,16 @@ namespace Game.Tests
                 AddBoardCollider();
                 host.FramesUntil(() => vis.time.battlePhase == BattlePhase.Battle, 4);
                 var me = vis.appPlayerController.player;
-                var button = vis.gameScreen.cardButtons[0];
+                var button = vis.gameScreen.cardButtons.First(b => b.card.template.actionTemplate is Games.TR.Data.Static.Actions.SpawnActionTemplate);
+                var area = (Games.TR.Data.Static.Entities.AreaEntityTemplate)vis.staticGameData.entityTemplates[((Games.TR.Data.Static.Actions.SpawnActionTemplate)button.card.template.actionTemplate).entityTemplate];
                 var target = new CellPoint(vis.mapData.width / 2, vis.mapData.length / 2);
 
+                // The marker of an area spell lies flat on the board, facing up, as large as the area.
                 Assert.True(PointerInput.PointerDown(button.gameObject));
                 host.Frames(1);
+                var quad = PlayerLoop.rootObjects.Select(r => r.transform.Find("Quad")).Single(q => q != null);
+                Assert.Equal(1f, (quad.rotation * new Vector3(0, 0, -1)).y, 3);
+                Assert.Equal(new Vector3(area.size, area.size, 1), quad.localScale);
                 EasyTouch.TouchUp(ScreenPoint(target));
                 host.FramesUntil(() => events.OfType<SpellCardUsedEvent>().Any(e => e.playerId == me.id), 2);
 

@@ -89,7 +89,8 @@ namespace GameVis.TR
 
             tick++;
 
-            if (tick >= _nextPhaseStartTick)
+            // OverTime is the last phase, so it is entered once.
+            if (tick >= _nextPhaseStartTick && battlePhase != BattlePhase.OverTime)
             {
                 RefreshBattlePhase();
 

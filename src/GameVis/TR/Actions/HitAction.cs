@@ -74,7 +74,11 @@ namespace GameVis.TR.Actions {
             var unitEntity = (UnitEntity)_entity;
 
             if(_projectile == null && unitEntity.template.hit.hitType == HitType.Range) {
-                // Unlike StartAction, this lookup does not check that the target still exists.
+                // As in StartAction, a target already gone completes the action at once.
+                if(_entity.gameVisualization.entities.ContainsKey(_hitActionData.targetEntity) == false) {
+                    CompleteAction();
+                    return;
+                }
                 var targetEntity = _entity.gameVisualization.entities[_hitActionData.targetEntity];
                 var from = _entity.view.transform.position + new Vector3(0, 0.5f, 0);
                 // For a wall, the projectile aims at the same point the unit faces: the unit's x

@@ -33,13 +33,11 @@ namespace GameVis.TR.Components {
 
             health = newHealth;
 
-            // The HUD is given the value before it is clamped, so it can receive a negative number
-            // while the stored health becomes 0.
-            _entityHud.SetHealth(health);
-
             if(health < 0) {
                 health = 0;
             }
+
+            _entityHud.SetHealth(health);
         }
 
         public override void Dispose() {

@@ -25,9 +25,11 @@ namespace GameVis.TR.Planning
 
             var cardTemplate = gameVisualization.staticGameData.cardTemplates[plannedUseCardData.cardId];
 
-            // Cards whose action is Hit become spell views; every other action type becomes a unit
-            // view, which PlannedUnitMovedEvent relies on.
-            if (cardTemplate.actionTemplate.type == EntityActionType.Hit)
+            // Cards whose action is Hit, or that spawn an area, become spell views; every other card
+            // becomes a unit view, which PlannedUnitMovedEvent relies on.
+            var spawnActionTemplate = cardTemplate.actionTemplate as Games.TR.Data.Static.Actions.SpawnActionTemplate;
+            if (cardTemplate.actionTemplate.type == EntityActionType.Hit ||
+                (spawnActionTemplate != null && gameVisualization.staticGameData.entityTemplates[spawnActionTemplate.entityTemplate].type == EntityType.Area))
             {
                 plannedUseCardView = go.AddComponent<PlannedUseSpellCardView>();
             }

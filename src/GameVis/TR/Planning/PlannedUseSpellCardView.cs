@@ -46,7 +46,9 @@ namespace GameVis.TR.Planning
             GameObject markerQuad = GameObject.CreatePrimitive(PrimitiveType.Quad);
             // The quad is lifted one unit so it draws above the board surface.
             markerQuad.transform.localPosition = new Vector3(0, 1, 0);
-            markerQuad.transform.localScale = new Vector3(size, 1, size);
+            // The quad is turned to lie flat on the board, facing up, size by size cells.
+            markerQuad.transform.localRotation = Quaternion.Euler(90, 0, 0);
+            markerQuad.transform.localScale = new Vector3(size, size, 1);
             MeshRenderer meshRenderer = markerQuad.GetComponent<MeshRenderer>();
             meshRenderer.material = PlannedUseCardView.markerMaterial;
             markerQuad.transform.SetParent(marker.transform, false);
