@@ -206,7 +206,7 @@ namespace FakeStaticData
 			//Fireball
 			ct = new CardTemplate { id = "Fireball_"+i, type = CardType.Spell, 
 				actionTemplate = new HitActionTemplate { hitType = HitType.Splash, 
-					hitpoints = (int)(100*(1f+ i*0.1f)), duration = 10, areaSize = 5 }, 
+					hitpoints = (int)(100*(10+ i)/10), duration = 10, areaSize = 5 }, 
 				manaCost = 3, cooldown = 40, level= i, viewDataId="Fireball"};
 			// Fireball damage grows by 10% of the base per level and is truncated to int: 100,
 			// 110, 120, 130, 140.
@@ -215,7 +215,7 @@ namespace FakeStaticData
 			//Lightning
 			ct = new CardTemplate { id = "Lightning_"+i, type = CardType.Spell, 
 				actionTemplate = new HitActionTemplate { hitType = HitType.Splash, 
-					hitpoints = (int)(600*(1f+ i*0.1f)), duration = 10, areaSize = 3 }, 
+					hitpoints = (int)(600*(10+ i)/10), duration = 10, areaSize = 3 }, 
 				manaCost = 5, cooldown = 40, level= i, viewDataId="Lightning"};
 			// Lightning damage grows the same way: 600, 660, 720, 780, 840.
 			staticGameData.cardTemplates.Add(ct.id, ct);
@@ -274,12 +274,10 @@ namespace FakeStaticData
 			teClone.id ="Footman_"+i;
 			teClone.level = i;
 			// Scaling always reads the level 0 value, not the previous level, so growth is linear
-			// rather than compounding. For example, Footman at 650 becomes 715, 780, 845, 910. The
-			// int cast truncates toward zero, so a float product landing just below a whole number
-			// loses one point.
-			teClone.hitpoints = (int)(te.hitpoints*(1f+i*0.1f)); 
+			// rather than compounding. For example, Footman at 650 becomes 715, 780, 845, 910.
+			teClone.hitpoints = (int)(te.hitpoints*(10+i)/10); 
 			// Footman hit damage with base 100 gives 110, 120, 130, 140.
-			teClone.hit.hitpoints =  (int)(te.hit.hitpoints*(1f+i*0.1f));
+			teClone.hit.hitpoints =  (int)(te.hit.hitpoints*(10+i)/10);
 			
 			staticGameData.entityTemplates.Add(teClone.id, teClone);
 		}
@@ -314,8 +312,8 @@ namespace FakeStaticData
 			teClone = (UnitEntityTemplate)te.MakeClone();
 			teClone.id ="Archer_"+i;
 			teClone.level = i;
-			teClone.hitpoints = (int)(te.hitpoints*(1f+i*0.1f)); 
-			teClone.hit.hitpoints =  (int)(te.hit.hitpoints*(1f+i*0.1f));
+			teClone.hitpoints = (int)(te.hitpoints*(10+i)/10); 
+			teClone.hit.hitpoints =  (int)(te.hit.hitpoints*(10+i)/10);
 			
 			staticGameData.entityTemplates.Add(teClone.id, teClone);
 		}		
@@ -347,8 +345,8 @@ namespace FakeStaticData
 			teClone = (UnitEntityTemplate)te.MakeClone();
 			teClone.id ="Gloom_"+i;
 			teClone.level = i;
-			teClone.hitpoints = (int)(te.hitpoints*(1f+i*0.1f)); 
-			teClone.hit.hitpoints =  (int)(te.hit.hitpoints*(1f+i*0.1f));
+			teClone.hitpoints = (int)(te.hitpoints*(10+i)/10); 
+			teClone.hit.hitpoints =  (int)(te.hit.hitpoints*(10+i)/10);
 			
 			staticGameData.entityTemplates.Add(teClone.id, teClone);
 		}	
@@ -380,8 +378,8 @@ namespace FakeStaticData
 			teClone = (UnitEntityTemplate)te.MakeClone();
 			teClone.id ="Knight_"+i;
 			teClone.level = i;
-			teClone.hitpoints = (int)(te.hitpoints*(1f+i*0.1f)); 
-			teClone.hit.hitpoints =  (int)(te.hit.hitpoints*(1f+i*0.1f));
+			teClone.hitpoints = (int)(te.hitpoints*(10+i)/10); 
+			teClone.hit.hitpoints =  (int)(te.hit.hitpoints*(10+i)/10);
 			
 			staticGameData.entityTemplates.Add(teClone.id, teClone);
 		}		
@@ -424,8 +422,8 @@ namespace FakeStaticData
 			teClone = (UnitEntityTemplate)te.MakeClone();
 			teClone.id ="Witch_"+i;
 			teClone.level = i;
-			teClone.hitpoints =  (int)(te.hitpoints*(1f+i*0.1f)); 
-			teClone.hit.hitpoints =  (int)(te.hit.hitpoints*(1f+i*0.1f));
+			teClone.hitpoints =  (int)(te.hitpoints*(10+i)/10); 
+			teClone.hit.hitpoints =  (int)(te.hit.hitpoints*(10+i)/10);
 			
 			((SpawnActionTemplate)teClone.effects[0].actionTemplate).entityTemplate = "Skeleton_"+i;
 			
@@ -459,8 +457,8 @@ namespace FakeStaticData
 			teClone = (UnitEntityTemplate)te.MakeClone();
 			teClone.id ="Skeleton_"+i;
 			teClone.level = i;
-			teClone.hitpoints = (int)(te.hitpoints*(1f+i*0.1f)); 
-			teClone.hit.hitpoints =  (int)(te.hit.hitpoints*(1f+i*0.1f));
+			teClone.hitpoints = (int)(te.hitpoints*(10+i)/10); 
+			teClone.hit.hitpoints =  (int)(te.hit.hitpoints*(10+i)/10);
 			
 			staticGameData.entityTemplates.Add(teClone.id, teClone);
 		}		
@@ -492,8 +490,8 @@ namespace FakeStaticData
 			teClone = (UnitEntityTemplate)te.MakeClone();
 			teClone.id ="Gnoll_"+i;
 			teClone.level = i;
-			teClone.hitpoints = (int)(te.hitpoints*(1f+i*0.1f)); 
-			teClone.hit.hitpoints =  (int)(te.hit.hitpoints*(1f+i*0.1f));
+			teClone.hitpoints = (int)(te.hitpoints*(10+i)/10); 
+			teClone.hit.hitpoints =  (int)(te.hit.hitpoints*(10+i)/10);
 			
 			staticGameData.entityTemplates.Add(teClone.id, teClone);
 		}		
@@ -526,8 +524,8 @@ namespace FakeStaticData
 			teClone = (UnitEntityTemplate)te.MakeClone();
 			teClone.id ="Dragon_"+i;
 			teClone.level = i;
-			teClone.hitpoints = (int)(te.hitpoints*(1f+i*0.1f)); 
-			teClone.hit.hitpoints =  (int)(te.hit.hitpoints*(1f+i*0.1f));
+			teClone.hitpoints = (int)(te.hitpoints*(10+i)/10); 
+			teClone.hit.hitpoints =  (int)(te.hit.hitpoints*(10+i)/10);
 			
 			staticGameData.entityTemplates.Add(teClone.id, teClone);
 		}			
@@ -576,9 +574,9 @@ namespace FakeStaticData
 			teClone = (UnitEntityTemplate)te.MakeClone();
 			teClone.id ="WatchTower_"+i;
 			teClone.level = i;
-			teClone.hitpoints = (int)(te.hitpoints*(1f+i*0.1f)); 
-			teClone.hit.hitpoints =  (int)(te.hit.hitpoints*(1f+i*0.1f));
-			((HitSelfActionTemplate)teClone.effects[0].actionTemplate).hitpoints = (int)(((HitSelfActionTemplate)te.effects[0].actionTemplate).hitpoints*(1f+i*0.1f));
+			teClone.hitpoints = (int)(te.hitpoints*(10+i)/10); 
+			teClone.hit.hitpoints =  (int)(te.hit.hitpoints*(10+i)/10);
+			((HitSelfActionTemplate)teClone.effects[0].actionTemplate).hitpoints = (int)(((HitSelfActionTemplate)te.effects[0].actionTemplate).hitpoints*(10+i)/10);
 			
 			staticGameData.entityTemplates.Add(teClone.id, teClone);
 		}	
@@ -627,8 +625,8 @@ namespace FakeStaticData
 			teClone = (UnitEntityTemplate)te.MakeClone();
 			teClone.id ="Crypt_"+i;
 			teClone.level = i;
-			teClone.hitpoints = (int)(te.hitpoints*(1f+i*0.1f)); 
-			((HitSelfActionTemplate)teClone.effects[0].actionTemplate).hitpoints = (int)(((HitSelfActionTemplate)te.effects[0].actionTemplate).hitpoints*(1f+i*0.1f));
+			teClone.hitpoints = (int)(te.hitpoints*(10+i)/10); 
+			((HitSelfActionTemplate)teClone.effects[0].actionTemplate).hitpoints = (int)(((HitSelfActionTemplate)te.effects[0].actionTemplate).hitpoints*(10+i)/10);
 			((SpawnActionTemplate)teClone.effects[1].actionTemplate).entityTemplate = "Skeleton_"+i;
 			
 			staticGameData.entityTemplates.Add(teClone.id, teClone);
@@ -675,8 +673,8 @@ namespace FakeStaticData
 			teClone = (UnitEntityTemplate)te.MakeClone();
 			teClone.id ="ManaTotem_"+i;
 			teClone.level = i;
-			teClone.hitpoints = (int)(te.hitpoints*(1f+i*0.1f)); 
-			((HitSelfActionTemplate)teClone.effects[0].actionTemplate).hitpoints = (int)(((HitSelfActionTemplate)te.effects[0].actionTemplate).hitpoints*(1f+i*0.1f));
+			teClone.hitpoints = (int)(te.hitpoints*(10+i)/10); 
+			((HitSelfActionTemplate)teClone.effects[0].actionTemplate).hitpoints = (int)(((HitSelfActionTemplate)te.effects[0].actionTemplate).hitpoints*(10+i)/10);
 			((SpawnActionTemplate)teClone.effects[1].actionTemplate).entityTemplate = "Gnoll_"+i;
 			
 			// Level i totems spawn level i Gnolls, whose ids come from AddUnitEntities.
@@ -713,7 +711,7 @@ namespace FakeStaticData
 			teClone = (AreaEntityTemplate)te.MakeClone();
 			teClone.id ="PoisonArea_"+i;
 			teClone.level = i;
-			((HitActionTemplate)teClone.actionTemplate).hitpoints = (int)(((HitActionTemplate)te.actionTemplate).hitpoints*(1f+i*0.1f));
+			((HitActionTemplate)teClone.actionTemplate).hitpoints = (int)(((HitActionTemplate)te.actionTemplate).hitpoints*(10+i)/10);
 			
 			staticGameData.entityTemplates.Add(teClone.id, teClone);
 		}	
@@ -741,7 +739,7 @@ namespace FakeStaticData
 			teClone = (AreaEntityTemplate)te.MakeClone();
 			teClone.id ="HealArea_"+i;
 			teClone.level = i;
-			((HealAllyActionTemplate)teClone.actionTemplate).hitpoints = (int)(((HealAllyActionTemplate)te.actionTemplate).hitpoints*(1f+i*0.1f));
+			((HealAllyActionTemplate)teClone.actionTemplate).hitpoints = (int)(((HealAllyActionTemplate)te.actionTemplate).hitpoints*(10+i)/10);
 			
 			staticGameData.entityTemplates.Add(teClone.id, teClone);
 		}		
