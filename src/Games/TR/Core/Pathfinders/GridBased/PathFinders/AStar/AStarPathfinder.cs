@@ -16,11 +16,7 @@ namespace Games.TR.Core.Pathfinders.GridBased.PathFinders.AStar
         {
             var newScore = currentNode.Score + NeighborDistance(currentNode.Point, neighborPoint);
 
-            if (neighborNode == null)
-            {
-                Map.OpenNode(neighborPoint, currentNode, newScore, newScore + EstimatedDistance(neighborPoint, endPoint));
-            }
-            else if (newScore < neighborNode.Score)
+            if (neighborNode == null || newScore < neighborNode.Score)
             {
                 Map.OpenNode(neighborPoint, currentNode, newScore, newScore + EstimatedDistance(neighborPoint, endPoint));
             }
